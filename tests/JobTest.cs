@@ -1,0 +1,124 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace CoreAudioApi.Tests
+{
+    /// <summary>
+    /// Each test starts from the default settings, with a mixer file of its own for the Core Audio
+    /// stand-in and programs whose sessions it lists. What the stand-in prints is kept in Printed.
+    /// </summary>
+    public abstract class JobTest : IDisposable
+    {
+        private static readonly string dir = Path.Combine(Path.GetTempPath(), "ducker-tests-" + Process.GetCurrentProcess().Id);
+        private readonly string file = Path.Combine(dir, Guid.NewGuid() + ".mix");
+        private readonly List<Process> programs = new List<Process>();
+        private readonly List<Form> windows = new List<Form>();
+        private readonly StringWriter printed = new StringWriter();
+        protected string Playback = "playback active 1 0";
+        protected string Capture = "capture active 0";
+        protected readonly Dictionary<uint, string> Sessions = new Dictionary<uint, string>();
+
+        protected JobTest()
+        {
+            Directory.CreateDirectory(dir);
+            Environment.SetEnvironmentVariable("COREAUDIO_STANDIN", file);
+            Console.SetOut(TextWriter.Synchronized(printed));
+            Properties.Settings.Default.Reset();
+        }
+
+        protected string Printed
+        {
+            get { return printed.ToString(); }
+        }
+
+        /// <summary>Starts a program of that name and returns its process id.</summary>
+        protected uint Start(string name)
+        {
+            string exe = Path.Combine(dir, name);
+            if (!File.Exists(exe))
+            {
+                File.Copy("/bin/sleep", exe);
+            }
+            Process program = Process.Start(exe, "600");
+            programs.Add(program);
+            return (uint)program.Id;
+        }
+
+        /// <summary>Writes the mixer file and waits until the stand-in has read it.</summary>
+        protected void WriteMixer()
+        {
+            File.WriteAllText(file, Playback + "\n" + Capture + "\n" + string.Concat(Sessions.Select(s => "session " + s.Key + " " + s.Value + "\n")));
+            Pump(150);
+        }
+
+        /// <summary>The main window, built as the start builds it.</summary>
+        protected ZaltanexDucker Open()
+        {
+            ZaltanexDucker window = new ZaltanexDucker();
+            windows.Add(window);
+            Pump(100);
+            return window;
+        }
+
+        protected static T Get<T>(object form, string field)
+        {
+            return (T)form.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(form);
+        }
+
+        protected static object Call(object target, string method, params object[] args)
+        {
+            MethodInfo info = target.GetType().GetMethods(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance)
+                .First(m => m.Name == method && m.GetParameters().Length == args.Length && (args.Length == 0 || args[0] == null || m.GetParameters()[0].ParameterType.IsInstanceOfType(args[0])));
+            return info.Invoke(target, args);
+        }
+
+        /// <summary>Picks an entry of a box as the user does, raising SelectionChangeCommitted.</summary>
+        protected static void Choose(ComboBox box, string name)
+        {
+            box.SelectedIndex = box.Items.IndexOf(name);
+            Call(box, "OnSelectionChangeCommitted", EventArgs.Empty);
+        }
+
+        /// <summary>Runs the message loop, and so the timers, until the condition holds.</summary>
+        protected static bool Pump(Func<bool> until, int milliseconds = 5000)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!until())
+            {
+                if (watch.ElapsedMilliseconds > milliseconds)
+                {
+                    return false;
+                }
+                Application.DoEvents();
+                Thread.Sleep(5);
+            }
+            return true;
+        }
+
+        protected static void Pump(int milliseconds)
+        {
+            Pump(() => false, milliseconds);
+        }
+
+        public void Dispose()
+        {
+            foreach (Form window in windows)
+            {
+                window.Dispose();
+            }
+            foreach (Process program in programs)
+            {
+                program.Kill();
+            }
+            Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
+        }
+    }
+}
