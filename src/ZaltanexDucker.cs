@@ -1717,6 +1717,7 @@ namespace CoreAudioApi
             this.outputTrigger1.TabIndex = 1;
             this.outputTrigger1.SelectionChangeCommitted += new System.EventHandler(this.trig1_valueChanged);
             this.outputTrigger1.MouseWheel += new System.Windows.Forms.MouseEventHandler(this.mouseWheelBlockEvent);
+            this.outputTrigger1.KeyDown += new System.Windows.Forms.KeyEventHandler(this.comboBox_KeyDown);
             // 
             // labelDT
             // 
@@ -1800,6 +1801,7 @@ namespace CoreAudioApi
             this.inputTrigger.TabIndex = 2;
             this.inputTrigger.SelectionChangeCommitted += new System.EventHandler(this.inputTrig_valueChanged);
             this.inputTrigger.MouseWheel += new System.Windows.Forms.MouseEventHandler(this.mouseWheelBlockEvent);
+            this.inputTrigger.KeyDown += new System.Windows.Forms.KeyEventHandler(this.comboBox_KeyDown);
             // 
             // inputThreshold
             // 
@@ -1908,6 +1910,7 @@ namespace CoreAudioApi
             this.outputTrigger2.TabIndex = 36;
             this.outputTrigger2.SelectionChangeCommitted += new System.EventHandler(this.trig2_valueChanged);
             this.outputTrigger2.MouseWheel += new System.Windows.Forms.MouseEventHandler(this.mouseWheelBlockEvent);
+            this.outputTrigger2.KeyDown += new System.Windows.Forms.KeyEventHandler(this.comboBox_KeyDown);
             // 
             // outputThreshold2
             // 
@@ -1944,6 +1947,7 @@ namespace CoreAudioApi
             this.outputTrigger3.TabIndex = 40;
             this.outputTrigger3.SelectionChangeCommitted += new System.EventHandler(this.trig3_valueChanged);
             this.outputTrigger3.MouseWheel += new System.Windows.Forms.MouseEventHandler(this.mouseWheelBlockEvent);
+            this.outputTrigger3.KeyDown += new System.Windows.Forms.KeyEventHandler(this.comboBox_KeyDown);
             // 
             // outputThreshold3
             // 

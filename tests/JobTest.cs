@@ -13,7 +13,7 @@ namespace CoreAudioApi.Tests
 {
     /// <summary>
     /// Each test starts from the default settings, with a mixer file of its own for the Core Audio
-    /// stand-in and programs whose sessions it lists. What the stand-in prints is kept in Printed.
+    /// stand-in and programs whose sessions it lists.
     /// </summary>
     public abstract class JobTest : IDisposable
     {
@@ -21,7 +21,6 @@ namespace CoreAudioApi.Tests
         private readonly string file = Path.Combine(dir, Guid.NewGuid() + ".mix");
         private readonly List<Process> programs = new List<Process>();
         private readonly List<Form> windows = new List<Form>();
-        private readonly StringWriter printed = new StringWriter();
         protected string Playback = "playback active 1 0";
         protected string Capture = "capture active 0";
         protected readonly Dictionary<uint, string> Sessions = new Dictionary<uint, string>();
@@ -30,13 +29,7 @@ namespace CoreAudioApi.Tests
         {
             Directory.CreateDirectory(dir);
             Environment.SetEnvironmentVariable("COREAUDIO_STANDIN", file);
-            Console.SetOut(TextWriter.Synchronized(printed));
             Properties.Settings.Default.Reset();
-        }
-
-        protected string Printed
-        {
-            get { return printed.ToString(); }
         }
 
         /// <summary>Starts a program of that name and returns its process id.</summary>
@@ -118,7 +111,6 @@ namespace CoreAudioApi.Tests
             {
                 program.Kill();
             }
-            Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
         }
     }
 }
