@@ -9,8 +9,6 @@ namespace CoreAudioApi
 	/// </summary>
 	public class UpdateForm : Form
 	{
-		private System.ComponentModel.IContainer components;
-
 		private Label notice;
 
 		private Button okButton;
@@ -33,15 +31,6 @@ namespace CoreAudioApi
 			Properties.Settings.Default.updateNotification = false;
 			Properties.Settings.Default.Save();
 			this.Close();
-		}
-
-		protected override void Dispose(bool disposing)
-		{
-			if (disposing && this.components != null)
-			{
-				this.components.Dispose();
-			}
-			base.Dispose(disposing);
 		}
 
 		private void InitializeComponent()

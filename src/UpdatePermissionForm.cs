@@ -9,8 +9,6 @@ namespace CoreAudioApi
 	/// </summary>
 	public class UpdatePermissionForm : Form
 	{
-		private System.ComponentModel.IContainer components;
-
 		private Label question;
 
 		private Button yesButton;
@@ -40,15 +38,6 @@ namespace CoreAudioApi
 			Properties.Settings.Default.permissionForm = false;
 			Properties.Settings.Default.Save();
 			this.Close();
-		}
-
-		protected override void Dispose(bool disposing)
-		{
-			if (disposing && this.components != null)
-			{
-				this.components.Dispose();
-			}
-			base.Dispose(disposing);
 		}
 
 		private void InitializeComponent()
