@@ -61,6 +61,13 @@ namespace CoreAudioApi.Tests
             return window;
         }
 
+        /// <summary>A session's volume as the stand-in keeps it.</summary>
+        protected static float Volume(ZaltanexDucker window, uint pid)
+        {
+            SessionCollection sessions = Get<MMDevice>(window, "playback").AudioSessionManager.Sessions;
+            return Enumerable.Range(0, sessions.Count).Select(i => sessions[i]).First(s => s.ProcessID == pid).SimpleAudioVolume.MasterVolume;
+        }
+
         protected static T Get<T>(object form, string field)
         {
             return (T)form.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(form);
