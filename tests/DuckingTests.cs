@@ -84,5 +84,42 @@ namespace CoreAudioApi.Tests
             Assert.Equal(0.8f, Volume(window, music));
             Assert.Empty(volumes);
         }
+    
+        [Fact]
+        public void OffStopsNewDuckingAndTheButtonAndMenuSayWhich()
+        {
+            ZaltanexDucker window = OpenWithChatAsTrigger();
+            Get<Button>(window, "button1").PerformClick();
+            Assert.Equal("OFF", Get<Button>(window, "button1").Text);
+            Assert.Equal("Ducking is Off", window.donoff.Text);
+            Sessions[chat] = "active 1 0.9";
+            WriteMixer();
+            Pump(300);
+            Assert.Equal(0.8f, Volume(window, music));
+            window.donoff.PerformClick();
+            Assert.Equal("ON", Get<Button>(window, "button1").Text);
+            Assert.Equal("Ducking is On", window.donoff.Text);
+            Assert.True(Pump(() => Volume(window, music) < 0.5f));
+        }
+
+        [Fact]
+        public void DataTabShowsDuckedSessionsCountsAndMeanTimes()
+        {
+            ZaltanexDucker window = OpenWithChatAsTrigger();
+            Settings options = Get<Settings>(window, "set");
+            Sessions[chat] = "active 1 0.9";
+            WriteMixer();
+            Assert.True(Pump(() => Volume(window, music) < 0.5f));
+            Pump(100);
+            Assert.Equal("2", Get<Label>(options, "duckedSessionCount").Text);
+            Assert.Equal("musicplayer, browser", Get<Label>(options, "duckedSessionNames").Text);
+            Assert.Equal("3, 3, 0", Get<Label>(options, "sessions").Text);
+            Assert.NotEqual("0", Get<Label>(options, "triggerListRefreshCount").Text);
+            Sessions[chat] = "active 1 0";
+            WriteMixer();
+            Assert.True(Pump(() => Get<Label>(options, "fadeInMeanTime").Text.EndsWith("s (1)")));
+            Assert.Matches(@"^[12]\.\d{3}s \(1\)$", Get<Label>(options, "duckingMeanTime").Text);
+            Assert.True(Pump(() => Get<Label>(options, "duckedSessionNames").Text == "None"));
+        }
     }
 }
