@@ -118,6 +118,7 @@ namespace CoreAudioApi.Tests
             {
                 program.Kill();
             }
+            File.Delete(file);
         }
     }
 }
