@@ -42,13 +42,24 @@ namespace CoreAudioApi.Tests
             }
             Process program = Process.Start(exe, "600");
             programs.Add(program);
+            // Until the program has started, Mono names the process by its path.
+            Pump(() => Process.GetProcessById(program.Id).ProcessName == name, 2000);
             return (uint)program.Id;
         }
 
         /// <summary>Writes the mixer file and waits until the stand-in has read it.</summary>
         protected void WriteMixer()
         {
-            File.WriteAllText(file, Playback + "\n" + Capture + "\n" + string.Concat(Sessions.Select(s => "session " + s.Key + " " + s.Value + "\n")));
+            // Replaced in one step, as editors do, so that the stand-in never reads half a file.
+            File.WriteAllText(file + ".new", Playback + "\n" + Capture + "\n" + string.Concat(Sessions.Select(s => "session " + s.Key + " " + s.Value + "\n")));
+            if (File.Exists(file))
+            {
+                File.Replace(file + ".new", file, null);
+            }
+            else
+            {
+                File.Move(file + ".new", file);
+            }
             Pump(150);
         }
 
