@@ -46,8 +46,9 @@ namespace CoreAudioApi.Tests
             Assert.True(Pump(() => Volume(window, music) < 0.5f));
             Sessions[chat] = "active 1 0";
             WriteMixer();
-            Pump(1000);
-            Assert.InRange(Volume(window, music), 0.121f, 0.799f);
+            Pump(500);
+            Assert.Equal(0.12f, Volume(window, music), 3);
+            Assert.True(Pump(() => Volume(window, music) > 0.13f && Volume(window, music) < 0.79f));
             Assert.True(Pump(() => Get<List<KeyValuePair<uint, float>>>(window, "volumes").Count == 0, 3000));
             Assert.Equal(0.8f, Volume(window, music));
             Assert.Equal(0.5f, Volume(window, browser));

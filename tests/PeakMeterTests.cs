@@ -16,7 +16,7 @@ namespace CoreAudioApi.Tests
             ZaltanexDucker window = Open();
             Choose(Get<ComboBox>(window, "inputTrigger"), "Microphone");
             Choose(Get<ComboBox>(window, "outputTrigger3"), "voicechat");
-            Pump(300);
+            Pump(() => Get<VerticalProgressBar>(window, "pkMaster").Value >= 495 && Get<VerticalProgressBar>(window, "triggerPeak4").Value >= 295);
 
             Assert.InRange(Get<VerticalProgressBar>(window, "pkMaster").Value, 495, 500);
             // A peak of 1 % is lifted by the fourth-root curve to 4 %, that is 40 of 1000.
