@@ -29,6 +29,7 @@ namespace CoreAudioApi
 
         private class Line
         {
+            public uint Pid;
             public string State;
             public float Volume;
             public float Peak;
@@ -98,7 +99,11 @@ namespace CoreAudioApi
                 int at = f[0] == "session" ? 2 : 1;
                 Line line = new Line { State = f[at], Peak = Number(f[f.Length - 1]) };
                 line.Volume = f[0] == "capture" ? 0 : Number(f[at + 1]);
-                lines[at == 2 ? "session " + uint.Parse(f[1]) : f[0]] = line;
+                if (at == 2)
+                {
+                    line.Pid = uint.Parse(f[1]);
+                }
+                lines[at == 2 ? "session " + line.Pid : f[0]] = line;
             }
             return lines;
         }
@@ -126,7 +131,7 @@ namespace CoreAudioApi
             {
                 if (pair.Key.StartsWith("session ") && !now.ContainsKey(pair.Key))
                 {
-                    manager.Remove(uint.Parse(pair.Key.Substring(8)));
+                    manager.Remove(pair.Value.Pid);
                 }
             }
             foreach (KeyValuePair<string, Line> pair in now)
@@ -139,10 +144,10 @@ namespace CoreAudioApi
                 AudioSessionState state = SessionState(s.State);
                 if (!last.TryGetValue(pair.Key, out was))
                 {
-                    manager.Add(uint.Parse(pair.Key.Substring(8)), state, s.Volume, s.Peak);
+                    manager.Add(s.Pid, state, s.Volume, s.Peak);
                     continue;
                 }
-                AudioSessionControl.Session session = manager.Find(uint.Parse(pair.Key.Substring(8)));
+                AudioSessionControl.Session session = manager.Find(s.Pid);
                 session.Meter.MasterPeakValue = s.Peak;
                 if (was.Volume != s.Volume)
                 {
