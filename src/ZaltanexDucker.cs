@@ -1435,6 +1435,12 @@ namespace CoreAudioApi
             outputTrigger1.SelectedIndex = 0;
             outputTrigger2.SelectedIndex = 0;
             outputTrigger3.SelectedIndex = 0;
+            // Setting the index in code raises no SelectionChangeCommitted, so the names are taken
+            // over by the handlers here.
+            inputTrig_valueChanged(null, null);
+            trig1_valueChanged(null, null);
+            trig2_valueChanged(null, null);
+            trig3_valueChanged(null, null);
             // 500 is the middle of the 5 to 1000 threshold range and the designer default.
             inputThreshold.Value = 500;
             outputThreshold1.Value = 500;

@@ -16,13 +16,25 @@ namespace CoreAudioApi.Tests
             Get<TrackBar>(window, "inputThreshold").Value = 100;
             Get<TrackBar>(window, "outputThreshold2").Value = 900;
             Get<Button>(window, "resetButton").PerformClick();
-            foreach (string box in new[] { "inputTrigger", "outputTrigger1", "outputTrigger2", "outputTrigger3" })
-            {
-                Assert.Equal("None", Get<ComboBox>(window, box).SelectedItem);
-            }
             foreach (string threshold in new[] { "inputThreshold", "outputThreshold1", "outputThreshold2", "outputThreshold3" })
             {
                 Assert.Equal(500, Get<TrackBar>(window, threshold).Value);
+            }
+            AssertAllTriggersNone(window);
+            // Neither a list refresh nor a restart brings the old triggers back.
+            Sessions[Start("browser")] = "active 0.6 0";
+            WriteMixer();
+            Assert.True(Pump(() => Get<ComboBox>(window, "outputTrigger1").Items.Contains("browser")));
+            AssertAllTriggersNone(window);
+            window.Close();
+            AssertAllTriggersNone(Open());
+        }
+
+        private static void AssertAllTriggersNone(ZaltanexDucker window)
+        {
+            foreach (string box in new[] { "inputTrigger", "outputTrigger1", "outputTrigger2", "outputTrigger3" })
+            {
+                Assert.Equal("None", Get<ComboBox>(window, box).SelectedItem);
             }
         }
 
