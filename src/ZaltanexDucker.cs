@@ -876,6 +876,7 @@ namespace CoreAudioApi
             asc.OnSessionStateChanged -= new AudioSessionControl.SessionStateChangedDelegate(onSessionStateChanged);
             asc.OnSessionDisconnected -= new AudioSessionControl.SessionDisconnectedDelegate(onSessionDisconnected);
             controlList.Remove(asc);
+            inactiveList.Remove(asc);
             // Unsubscribing happens before Release so that no callback reaches a released object.
             asc.Release();
             controlList.TrimExcess();

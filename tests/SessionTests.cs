@@ -72,6 +72,22 @@ namespace CoreAudioApi.Tests
         }
 
         [Fact]
+        public void SessionThatExpiresWhileInactiveIsNoLongerCountedAsInactive()
+        {
+            uint player = Start("musicplayer");
+            Sessions[player] = "active 0.8 0";
+            Sessions[Start("voicechat")] = "active 1 0";
+            WriteMixer();
+            Label counts = Get<Label>(Get<Settings>(Open(), "set"), "sessions");
+            Sessions[player] = "inactive 0.8 0";
+            WriteMixer();
+            Assert.True(Pump(() => counts.Text.EndsWith(", 1, 1")), counts.Text);
+            Sessions[player] = "expired 0.8 0";
+            WriteMixer();
+            Assert.True(Pump(() => counts.Text.EndsWith(", 1, 0")), counts.Text);
+        }
+
+        [Fact]
         public void VolumeStringKeepsNameAndValueAndSkipsEmptyOrEndedEntries()
         {
             WriteMixer();
