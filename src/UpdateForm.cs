@@ -46,7 +46,7 @@ namespace CoreAudioApi
 			this.notice.Name = "notice";
 			this.notice.Size = new System.Drawing.Size(290, 30);
 			this.notice.TabIndex = 0;
-			this.notice.Text = "A newer version of Selvetix\'s Ducker is available.";
+			this.notice.Text = "A newer version is available.";
 			// 
 			// okButton
 			// 

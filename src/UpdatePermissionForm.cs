@@ -53,7 +53,7 @@ namespace CoreAudioApi
 			this.question.Name = "question";
 			this.question.Size = new System.Drawing.Size(290, 45);
 			this.question.TabIndex = 0;
-			this.question.Text = "May Selvetix\'s Ducker check the internet for updates?\nIt only reads the number of the newest version.";
+			this.question.Text = "May this program check the internet for updates?\nIt only reads the number of the newest version.";
 			// 
 			// yesButton
 			// 
@@ -88,7 +88,7 @@ namespace CoreAudioApi
 			this.MinimizeBox = false;
 			this.Name = "UpdatePermissionForm";
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
-			this.Text = "Selvetix\'s Ducker";
+			this.Text = "Updates";
 			this.ResumeLayout(false);
 		}
 	}

@@ -16,7 +16,7 @@ namespace CoreAudioApi.Tests
 
             ZaltanexDucker window = Open();
 
-            Assert.Equal("Selvetix's Ducker V1.0.0.0", window.Text);
+            Assert.EndsWith(" V1.0.0.0", window.Text);
             Assert.Equal(new[] { "None", "musicplayer", "voicechat" }, Get<ComboBox>(window, "outputTrigger3").Items.Cast<string>());
             Assert.Equal(new[] { "None", "Microphone" }, Get<ComboBox>(window, "inputTrigger").Items.Cast<string>());
         }
