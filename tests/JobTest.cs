@@ -29,6 +29,9 @@ namespace CoreAudioApi.Tests
         {
             Directory.CreateDirectory(dir);
             Environment.SetEnvironmentVariable("COREAUDIO_STANDIN", file);
+            // Mono resets only settings that it has loaded, so they are loaded first: else a new
+            // run of the tests would start from what the last run saved.
+            object loaded = Properties.Settings.Default["upgradeSettings"];
             Properties.Settings.Default.Reset();
         }
 
