@@ -7,10 +7,13 @@
 // Without the file there is an active playback device at volume 1 and an active microphone, both
 // silent, and no sessions. The file is read again on a thread of its own whenever it changes, and
 // only what changed since the last read is applied, with the events Windows would raise.
+// As on Windows, a device that is not active has no default endpoint, and an unplugged playback
+// device takes its sessions with it: the one plugged back is a new endpoint, with sessions anew.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Threading;
 
 namespace CoreAudioApi
@@ -22,7 +25,7 @@ namespace CoreAudioApi
     public class MMDeviceEnumerator
     {
         private readonly string path = Environment.GetEnvironmentVariable("COREAUDIO_STANDIN");
-        private readonly MMDevice playback = new MMDevice();
+        private MMDevice playback = new MMDevice();
         private readonly MMDevice capture = new MMDevice();
         private Dictionary<string, Line> last = new Dictionary<string, Line>();
         private string lastText;
@@ -46,7 +49,13 @@ namespace CoreAudioApi
 
         public MMDevice GetDefaultAudioEndpoint(EDataFlow dataFlow, ERole role)
         {
-            return dataFlow == EDataFlow.eCapture ? capture : playback;
+            MMDevice device = dataFlow == EDataFlow.eCapture ? capture : playback;
+            if (device.State != EDeviceState.DEVICE_STATE_ACTIVE)
+            {
+                // Windows' E_NOTFOUND
+                throw new COMException("Element not found.", unchecked((int)0x80070490));
+            }
+            return device;
         }
 
         private string Read()
@@ -117,6 +126,19 @@ namespace CoreAudioApi
         {
             Line was;
             Line p = now["playback"];
+            if (playback.State == EDeviceState.DEVICE_STATE_ACTIVE && p.State != "active")
+            {
+                playback.State = EDeviceState.DEVICE_STATE_UNPLUGGED;
+                foreach (KeyValuePair<string, Line> pair in last)
+                {
+                    if (pair.Key.StartsWith("session "))
+                    {
+                        playback.AudioSessionManager.Remove(pair.Value.Pid);
+                    }
+                }
+                playback = new MMDevice();
+                last = new Dictionary<string, Line>();
+            }
             playback.State = DeviceState(p.State);
             playback.AudioMeterInformation.MasterPeakValue = p.Peak;
             if (!last.TryGetValue("playback", out was) || was.Volume != p.Volume)
