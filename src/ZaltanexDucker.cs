@@ -137,8 +137,17 @@ namespace CoreAudioApi
             KeyPreview = true;
             this.Visible = true;
             createIconMenuStructure();
-            playback = devEnum.GetDefaultAudioEndpoint(EDataFlow.eRender, ERole.eMultimedia);
-            microphone = devEnum.GetDefaultAudioEndpoint(EDataFlow.eCapture, ERole.eMultimedia);
+            try
+            {
+                playback = devEnum.GetDefaultAudioEndpoint(EDataFlow.eRender, ERole.eMultimedia);
+            }
+            catch
+            {
+                // Without a playback device the lookup throws. A null playback locks the controls
+                // below, and devicesCheck looks again on its next tick.
+                playback = null;
+            }
+            createDevice("microphone");
             // The lists are built, and the saved choices selected, before listaPaivitys fills
             // controlList. The refresh that follows rebuilds them against the real sessions.
             comboListFormat();
@@ -156,7 +165,10 @@ namespace CoreAudioApi
                 lockAll();
             }
  
-            listaPaivitys();
+            if (playback != null)
+            {
+                listaPaivitys();
+            }
             sessionRefresh_Tick(null, null);
             emptyCBoxRefreshHelper();
             triggerTimer.Enabled = true;
@@ -165,7 +177,10 @@ namespace CoreAudioApi
             testStopwatch.Start();
             timer1.Enabled = true;
  
-            playback.AudioSessionManager.OnSessionCreated += onSessionCreated;
+            if (playback != null)
+            {
+                playback.AudioSessionManager.OnSessionCreated += onSessionCreated;
+            }
  
 		}
  
@@ -328,9 +343,10 @@ namespace CoreAudioApi
                 {
                     try
                     {
-                        // Unsubscribe from the old endpoint before it is replaced, so the handler
-                        // is not left attached to a device that is no longer used.
+                        // Unsubscribe from the old endpoint before it is replaced, so the handlers
+                        // are not left attached to a device that is no longer used.
                         playback.AudioEndpointVolume.OnVolumeNotification -= new AudioEndpointVolumeNotificationDelegate(audioEndpointVolume_OnVolumeNotification);
+                        playback.AudioSessionManager.OnSessionCreated -= onSessionCreated;
                     }
                     catch 
                     { }
@@ -339,6 +355,10 @@ namespace CoreAudioApi
                         playback = devEnum.GetDefaultAudioEndpoint(EDataFlow.eRender, ERole.eMultimedia);
                         tbMaster.Value = (int)(playback.AudioEndpointVolume.MasterVolumeLevelScalar * 100);
                         playback.AudioEndpointVolume.OnVolumeNotification += new AudioEndpointVolumeNotificationDelegate(audioEndpointVolume_OnVolumeNotification);
+                        // A new endpoint has sessions of its own: controlList is rebuilt from
+                        // them, and the ones created later are followed, as in the constructor.
+                        listaPaivitys();
+                        playback.AudioSessionManager.OnSessionCreated += onSessionCreated;
                     }
                     catch
                     {

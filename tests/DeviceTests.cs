@@ -24,6 +24,27 @@ namespace CoreAudioApi.Tests
             WriteMixer();
             Assert.True(Pump(() => !Get<Panel>(window, "Notice1").Visible));
             Assert.True(Get<TrackBar>(window, "tbMaster").Enabled && Get<ComboBox>(window, "outputTrigger1").Enabled);
+            // The device that returns is a new endpoint: its sessions, and new ones, are followed.
+            Sessions[Start("browser")] = "active 0.5 0";
+            WriteMixer();
+            Assert.True(Pump(() => Get<ComboBox>(window, "outputTrigger1").Items.Cast<string>().SequenceEqual(new[] { "None", "musicplayer", "browser" })));
+        }
+
+        [Fact]
+        public void StartWithoutDevicesLocksTheControlsUntilTheyArePluggedIn()
+        {
+            Playback = "playback unplugged 1 0";
+            Capture = "capture unplugged 0";
+            Sessions[Start("musicplayer")] = "active 0.8 0";
+            WriteMixer();
+            ZaltanexDucker window = Open();
+            Assert.True(Get<Panel>(window, "Notice1").Visible);
+            Assert.Single(Get<ComboBox>(window, "inputTrigger").Items);
+            Playback = "playback active 1 0";
+            Capture = "capture active 0";
+            WriteMixer();
+            Assert.True(Pump(() => !Get<Panel>(window, "Notice1").Visible && Get<ComboBox>(window, "outputTrigger1").Items.Contains("musicplayer")));
+            Assert.True(Pump(() => Get<ComboBox>(window, "inputTrigger").Items.Contains("Microphone")));
         }
 
         [Fact]
