@@ -1105,9 +1105,9 @@ namespace CoreAudioApi
                                 // are never ducked. Nothing is ducked while a drop-down is open or
                                 // while a refresh is running, since controlList may be changing at
                                 // that moment.
-                                if (outputTrigger1.Items.IndexOf(trig1C) - 1 != i &&
-                                    outputTrigger2.Items.IndexOf(trig2C) - 1 != i &&
-                                    outputTrigger3.Items.IndexOf(trig3C) - 1 != i &&
+                                if (outputTrigger1.SelectedIndex - 1 != i &&
+                                    outputTrigger2.SelectedIndex - 1 != i &&
+                                    outputTrigger3.SelectedIndex - 1 != i &&
                                     inputTrigger.DroppedDown == false &&
                                     outputTrigger1.DroppedDown == false &&
                                     outputTrigger2.DroppedDown == false &&

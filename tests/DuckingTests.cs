@@ -38,6 +38,23 @@ namespace CoreAudioApi.Tests
         }
 
         [Fact]
+        public void SecondSessionOfAProgramChosenAsTriggerIsNotDuckedItself()
+        {
+            uint first = Start("musicplayer"), second = Start("musicplayer");
+            Sessions[first] = "active 0.8 0";
+            Sessions[second] = "active 0.6 0";
+            WriteMixer();
+            ZaltanexDucker window = Open();
+            ComboBox box = Get<ComboBox>(window, "outputTrigger1");
+            box.SelectedIndex = 2;
+            Call(box, "OnSelectionChangeCommitted", System.EventArgs.Empty);
+            Sessions[second] = "active 0.6 0.9";
+            WriteMixer();
+            Assert.True(Pump(() => Volume(window, first) < 0.5f));
+            Assert.Equal(0.6f, Volume(window, second));
+        }
+
+        [Fact]
         public void AfterTheDuckingTimeVolumesFadeBackAndEntriesAreDropped()
         {
             ZaltanexDucker window = OpenWithChatAsTrigger();
