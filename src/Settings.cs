@@ -219,9 +219,10 @@ namespace CoreAudioApi
 		private void Settings_FormClosing(object sender, FormClosingEventArgs e)
 		{
 			this.Hide();
-			// Cancelling the close keeps the form and its controls alive, so the statistics labels
-			// stay valid and the window can be shown again.
-			e.Cancel = true;
+			// Cancelling the user's close keeps the form and its controls alive, so the statistics
+			// labels stay valid and the window can be shown again. An application exit or a Windows
+			// shutdown is let through.
+			e.Cancel = e.CloseReason == CloseReason.UserClosing;
 		}
 
 		protected override void Dispose(bool disposing)

@@ -67,6 +67,9 @@ namespace CoreAudioApi.Tests
             Assert.False(options.Visible || options.IsDisposed);
             Get<Button>(window, "button2").PerformClick();
             Assert.True(options.Visible);
+            FormClosingEventArgs shutdown = new FormClosingEventArgs(CloseReason.WindowsShutDown, false);
+            Call(options, "OnFormClosing", shutdown);
+            Assert.False(shutdown.Cancel);
         }
 
         [Fact]
