@@ -904,6 +904,13 @@ namespace CoreAudioApi
  
         private void onSessionCreated(object sender, AudioSessionControl newSession)
         {
+            if (this.InvokeRequired)
+            {
+                // Session events arrive off the UI thread. They are queued to it, so the lists that
+                // the timers walk change only there, and the audio thread is not kept waiting.
+                this.BeginInvoke(new MethodInvoker(delegate { onSessionCreated(sender, newSession); }));
+                return;
+            }
             ascAdd(newSession);
             // A new session from a process that was ducked when its old session ended gets its
             // pre-duck volume back.
@@ -923,6 +930,11 @@ namespace CoreAudioApi
  
         private void onSessionDisconnected(AudioSessionControl sender, AudioSessionDisconnectReason DisconnectReason)
         {
+            if (this.InvokeRequired)
+            {
+                this.BeginInvoke(new MethodInvoker(delegate { onSessionDisconnected(sender, DisconnectReason); }));
+                return;
+            }
             // Save the original volume before the entry is dropped, so a later session of the same
             // program can be restored.
             if (volumesContain(sender.ProcessID))
@@ -941,6 +953,11 @@ namespace CoreAudioApi
  
         private void onSessionStateChanged(AudioSessionControl sender, AudioSessionState NewState)
         {
+            if (this.InvokeRequired)
+            {
+                this.BeginInvoke(new MethodInvoker(delegate { onSessionStateChanged(sender, NewState); }));
+                return;
+            }
             // A session coming back to active moves from inactiveList to controlList and gets any
             // saved volume restored.
             if (NewState == AudioSessionState.AudioSessionStateActive && inactiveList.Contains(sender))

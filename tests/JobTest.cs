@@ -50,8 +50,8 @@ namespace CoreAudioApi.Tests
             return (uint)program.Id;
         }
 
-        /// <summary>Writes the mixer file and waits until the stand-in has read it.</summary>
-        protected void WriteMixer()
+        /// <summary>Writes the mixer file and, running the message loop, waits until the stand-in has read it.</summary>
+        protected void WriteMixer(int wait = 150)
         {
             // Replaced in one step, as editors do, so that the stand-in never reads half a file.
             File.WriteAllText(file + ".new", Playback + "\n" + Capture + "\n" + string.Concat(Sessions.Select(s => "session " + s.Key + " " + s.Value + "\n")));
@@ -63,7 +63,7 @@ namespace CoreAudioApi.Tests
             {
                 File.Move(file + ".new", file);
             }
-            Pump(150);
+            Pump(wait);
         }
 
         /// <summary>The main window, built as the start builds it.</summary>

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -17,10 +19,15 @@ namespace CoreAudioApi.Tests
             uint music = Start("musicplayer"), chat = Start("voicechat"), browser = Start("browser");
             Sessions[music] = "active 0.8 0";
             WriteMixer();
-            ComboBox box = Get<ComboBox>(Open(), "outputTrigger2");
+            ZaltanexDucker window = Open();
+            ComboBox box = Get<ComboBox>(window, "outputTrigger2");
             Sessions[chat] = "active 1 0";
             Sessions[browser] = "active 0.5 0";
-            WriteMixer();
+            // The stand-in raises session events on its own thread: the lists change only on the
+            // window's, once its message loop runs.
+            WriteMixer(0);
+            Thread.Sleep(300);
+            Assert.Single(Get<List<AudioSessionControl>>(window, "controlList"));
             Assert.True(Pump(() => Items(box).Length == 4), string.Join(",", Items(box)));
 
             Sessions[music] = "inactive 0.8 0";
