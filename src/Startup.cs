@@ -39,6 +39,7 @@ namespace CoreAudioApi
     {
       RegistryKey registryKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\NET Framework Setup\\NDP");
       string[] subKeyNames = registryKey.GetSubKeyNames();
+      registryKey.Close();
       // Takes the last subkey name and drops its first character, so "v4.0" becomes 4.0. The
       // invariant culture makes "." parse as the decimal point under any locale.
       double num = Convert.ToDouble(subKeyNames[subKeyNames.Length - 1].Remove(0, 1), (IFormatProvider) System.Globalization.CultureInfo.InvariantCulture);

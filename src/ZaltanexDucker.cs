@@ -263,6 +263,11 @@ namespace CoreAudioApi
                 return;
             }
             int indexOfVersion = (responseFromServer.IndexOf("ddv"));
+            if (indexOfVersion < 0 || responseFromServer.Length < indexOfVersion + 7)
+            {
+                // A reply without the marker and four characters after it holds no version.
+                return;
+            }
             string lastVersion = responseFromServer.Substring(indexOfVersion + 3, 4);
             string thisVersion = Assembly.GetExecutingAssembly().GetName().Version.ToString();
             thisVersion = thisVersion.Replace(".", "");
