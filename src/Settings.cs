@@ -20,8 +20,6 @@ namespace CoreAudioApi
 
 		private TwoTimesChangedDelegate _onTwoDuckingTimesCBChanged;
 
-		private System.ComponentModel.IContainer components;
-
 		private CheckBox checkForUpdatesCB;
 
 		private Label Interval;
@@ -223,15 +221,6 @@ namespace CoreAudioApi
 			// labels stay valid and the window can be shown again. An application exit or a Windows
 			// shutdown is let through.
 			e.Cancel = e.CloseReason == CloseReason.UserClosing;
-		}
-
-		protected override void Dispose(bool disposing)
-		{
-			if (disposing && this.components != null)
-			{
-				this.components.Dispose();
-			}
-			base.Dispose(disposing);
 		}
 
 		private void InitializeComponent()

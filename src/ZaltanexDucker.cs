@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using System.Threading;
 using System.Net;
 using System.Reflection;
-using System.Runtime.InteropServices;
  
 namespace CoreAudioApi
 {
@@ -69,12 +68,6 @@ namespace CoreAudioApi
         public System.Windows.Forms.ContextMenu cMenu1 = new ContextMenu();
         public MenuItem donoff;
         private bool doubleClick;
- 
-        [DllImport("user32.dll", CharSet = CharSet.Auto, ExactSpelling = true)]
-        private static extern IntPtr GetForegroundWindow();
- 
-        [DllImport("user32.dll", CharSet = CharSet.Auto, SetLastError = true)]
-        private static extern int GetWindowThreadProcessId(IntPtr handle, out int processId);
 		
         #region Windows Form Designer generated code
         private System.ComponentModel.IContainer components;
