@@ -22,10 +22,10 @@ namespace CoreAudioApi
         UpdatePermissionForm updatePermissionForm = new UpdatePermissionForm();
         // The modal dialog blocks, so the main form starts only after it closes.
         updatePermissionForm.ShowDialog();
-        Application.Run((Form) new ZaltanexDucker());
+        Application.Run(new ZaltanexDucker());
       }
       else
-        Application.Run((Form) new ZaltanexDucker());
+        Application.Run(new ZaltanexDucker());
     }
 
     private static bool IsWinVistaOrHigher()
@@ -42,8 +42,7 @@ namespace CoreAudioApi
       registryKey.Close();
       // Takes the last subkey name and drops its first character, so "v4.0" becomes 4.0. The
       // invariant culture makes "." parse as the decimal point under any locale.
-      double num = Convert.ToDouble(subKeyNames[subKeyNames.Length - 1].Remove(0, 1), (IFormatProvider) System.Globalization.CultureInfo.InvariantCulture);
-      return num >= 4.0;
+      return Convert.ToDouble(subKeyNames[subKeyNames.Length - 1].Remove(0, 1), System.Globalization.CultureInfo.InvariantCulture) >= 4.0;
     }
   }
 }

@@ -1306,8 +1306,8 @@ namespace CoreAudioApi
             // 0.8, 15% ducking and a 2 s fade, the gap of 0.68 spread over 130 steps gives about
             // 0.0052 per tick. The last step snaps to the original value and drops the entry from
             // volumes.
-            double reduceVolume = 1 - (double)((double)duckedVolume.Value / 100);
-            double iLuku = (65 * (double)((double)fadeInTime.Value));
+            double reduceVolume = 1 - (double)duckedVolume.Value / 100;
+            double iLuku = 65 * (double)fadeInTime.Value;
             List<uint> asctPids = new List<uint>();
             for (int b = 0; b < controlList.Count; b++)
             {
@@ -1322,7 +1322,7 @@ namespace CoreAudioApi
                 {
                     try
                     {
-                        volumeIncrement = (float)((double)volumes[i].Value * reduceVolume / iLuku);
+                        volumeIncrement = (float)(volumes[i].Value * reduceVolume / iLuku);
                         if (temp.SimpleAudioVolume.MasterVolume < volumes[i].Value - volumeIncrement && temp.ProcessID == volumes[i].Key)
                         {
                             temp.SimpleAudioVolume.MasterVolume += volumeIncrement;
