@@ -108,14 +108,14 @@ namespace CoreAudioApi
 			this.triggerListRefreshCount.Text = (Convert.ToInt32(this.triggerListRefreshCount.Text) + 1).ToString();
 		}
 
-		internal void setExpiredWhenDuckedCount(int p)
+		internal void setExpiredWhenDuckedCount(int count)
 		{
-			this.expiredSessions.Text = p.ToString();
+			this.expiredSessions.Text = count.ToString();
 		}
 
-		internal void setDuckedCount(int p)
+		internal void setDuckedCount(int count)
 		{
-			this.duckedSessionCount.Text = p.ToString();
+			this.duckedSessionCount.Text = count.ToString();
 		}
 
 		internal void setDuckedSessionNames(string duckedSessions)
@@ -128,24 +128,24 @@ namespace CoreAudioApi
 			}
 		}
 
-		internal void setDuckingMeanTime(string p)
+		internal void setDuckingMeanTime(string meanTime)
 		{
-			this.duckingMeanTime.Text = p;
+			this.duckingMeanTime.Text = meanTime;
 		}
 
-		internal void setFadeInMeanTime(string p)
+		internal void setFadeInMeanTime(string meanTime)
 		{
-			this.fadeInMeanTime.Text = p;
+			this.fadeInMeanTime.Text = meanTime;
 		}
 
-		internal void setSessionCounts(string p)
+		internal void setSessionCounts(string counts)
 		{
-			this.sessions.Text = p;
+			this.sessions.Text = counts;
 		}
 
-		internal void setRefreshTimerBool(bool p)
+		internal void setRefreshTimerBool(bool enabled)
 		{
-			this.refreshTimerStatus.Text = p.ToString();
+			this.refreshTimerStatus.Text = enabled.ToString();
 		}
 
 		internal void addTry()
@@ -163,12 +163,12 @@ namespace CoreAudioApi
 			}
 		}
 
-		internal void setTrigPeakTimerInterval(int p)
+		internal void setTrigPeakTimerInterval(int interval)
 		{
 			// Setting Value raises ValueChanged, so subscribers are notified of programmatic
 			// changes too. The value must lie between 1 and the control's Maximum, or
 			// NumericUpDown throws ArgumentOutOfRangeException.
-			this.trigPeakIntervalChanger.Value = p;
+			this.trigPeakIntervalChanger.Value = interval;
 		}
 
 		private void trigPeakSensitivity_ValueChanged(object sender, EventArgs e)

@@ -40,16 +40,16 @@ namespace CoreAudioApi
         private List<AudioSessionControl> inactiveList = new List<AudioSessionControl>();
         private string nimi;
         private bool lisaaListaan;
-        private int arvo1;
-        private int arvo2;
-        private int arvo3;
-        private int arvo4;
+        private int trigger1PeakValue;
+        private int inputPeakValue;
+        private int trigger2PeakValue;
+        private int trigger3PeakValue;
         private int masterPeakValue;
         private bool onOffButton = true;
-        private bool set1 = true;
-        private bool set2 = true;
-        private bool set3 = true;
-        private bool set4 = true;
+        private bool inputThresholdPending = true;
+        private bool threshold1Pending = true;
+        private bool threshold2Pending = true;
+        private bool threshold3Pending = true;
         private float volumeIncrement;
         private List<String> items = new List<String>();
         private int fadeLoopCount;
@@ -318,16 +318,16 @@ namespace CoreAudioApi
         public List<KeyValuePair<string, float>> stringToList(string teksti)
         {
             List<KeyValuePair<string, float>> palautettava = new List<KeyValuePair<string, float>>();
-            String[] pat = teksti.Split(';');
-            foreach (String pair in pat)
+            String[] pairs = teksti.Split(';');
+            foreach (String pair in pairs)
             {
                 // The split stops at the first '.' only, so the value part keeps its decimal
                 // separator. The value is parsed with the current culture, the same culture
                 // listToString used to write it.
-                String[] patt = pair.Split(new char[] { '.' }, 2);
-                if (patt.Length == 2)
+                String[] nameAndValue = pair.Split(new char[] { '.' }, 2);
+                if (nameAndValue.Length == 2)
                 {
-                    palautettava.Add(new KeyValuePair<string, float>(patt[0], System.Convert.ToSingle(patt[1])));
+                    palautettava.Add(new KeyValuePair<string, float>(nameAndValue[0], System.Convert.ToSingle(nameAndValue[1])));
                 }
             }
             return palautettava;
@@ -570,7 +570,7 @@ namespace CoreAudioApi
         public void volumeAdd(AudioSessionControl asc)
         {
             uint pid = asc.ProcessID;
-            float flo = asc.SimpleAudioVolume.MasterVolume;
+            float volume = asc.SimpleAudioVolume.MasterVolume;
             List<uint> pidList = new List<uint>();
             foreach (KeyValuePair<uint, float> pair in volumes)
             {
@@ -580,11 +580,11 @@ namespace CoreAudioApi
             // already-ducked level.
             if (!pidList.Contains(pid) && pid != 0)
             {
-                volumes.Add(new KeyValuePair<uint, float>(pid, flo));
+                volumes.Add(new KeyValuePair<uint, float>(pid, volume));
             }
         }
  
-        public void volumeAdd(uint pid, float flo)
+        public void volumeAdd(uint pid, float volume)
         {
  
             List<uint> pidList = new List<uint>();
@@ -594,7 +594,7 @@ namespace CoreAudioApi
             }
             if (!pidList.Contains(pid) && pid != 0)
             {
-                volumes.Add(new KeyValuePair<uint, float>(pid, flo));
+                volumes.Add(new KeyValuePair<uint, float>(pid, volume));
             }
         }
  
@@ -705,30 +705,30 @@ namespace CoreAudioApi
                 outputTrigger3.SelectedIndex = 0;
             }
  
-            // The set1 to set4 flags make the saved thresholds apply only once. The slider values
+            // Each saved threshold is applied only once, while its Pending flag is true. The slider values
             // are restored only after the saved trigger is found and selected again in the list.
-            if (inputTrigC == inputTrigger.SelectedItem.ToString() && inputTrigger.SelectedIndex != 0 && CoreAudioApi.Properties.Settings.Default.inputThreshold > 0 && set1)
+            if (inputTrigC == inputTrigger.SelectedItem.ToString() && inputTrigger.SelectedIndex != 0 && CoreAudioApi.Properties.Settings.Default.inputThreshold > 0 && inputThresholdPending)
             {
                 inputThreshold.Value = CoreAudioApi.Properties.Settings.Default.inputThreshold;
-                set1 = false;
+                inputThresholdPending = false;
             }
  
-            if (trig1C == outputTrigger1.SelectedItem.ToString() && trig1C == CoreAudioApi.Properties.Settings.Default.trigger1 && outputTrigger1.SelectedIndex != 0 && CoreAudioApi.Properties.Settings.Default.Threshold1 > 0 && set2)
+            if (trig1C == outputTrigger1.SelectedItem.ToString() && trig1C == CoreAudioApi.Properties.Settings.Default.trigger1 && outputTrigger1.SelectedIndex != 0 && CoreAudioApi.Properties.Settings.Default.Threshold1 > 0 && threshold1Pending)
             {
                 outputThreshold1.Value = CoreAudioApi.Properties.Settings.Default.Threshold1;
-                set2 = false;
+                threshold1Pending = false;
             }
  
-            if (trig2C == outputTrigger2.SelectedItem.ToString() && trig2C == CoreAudioApi.Properties.Settings.Default.trigger2 && outputTrigger2.SelectedIndex != 0 && CoreAudioApi.Properties.Settings.Default.Threshold2 > 0 && set3)
+            if (trig2C == outputTrigger2.SelectedItem.ToString() && trig2C == CoreAudioApi.Properties.Settings.Default.trigger2 && outputTrigger2.SelectedIndex != 0 && CoreAudioApi.Properties.Settings.Default.Threshold2 > 0 && threshold2Pending)
             {
                 outputThreshold2.Value = CoreAudioApi.Properties.Settings.Default.Threshold2;
-                set3 = false;
+                threshold2Pending = false;
             }
  
-            if (trig3C == outputTrigger3.SelectedItem.ToString() && trig3C == CoreAudioApi.Properties.Settings.Default.trigger3 && outputTrigger3.SelectedIndex != 0 && CoreAudioApi.Properties.Settings.Default.Threshold3 > 0 && set4)
+            if (trig3C == outputTrigger3.SelectedItem.ToString() && trig3C == CoreAudioApi.Properties.Settings.Default.trigger3 && outputTrigger3.SelectedIndex != 0 && CoreAudioApi.Properties.Settings.Default.Threshold3 > 0 && threshold3Pending)
             {
                 outputThreshold3.Value = CoreAudioApi.Properties.Settings.Default.Threshold3;
-                set4 = false;
+                threshold3Pending = false;
             }
         }
  
@@ -938,10 +938,10 @@ namespace CoreAudioApi
             if (volumesContain(sender.ProcessID))
             {
                 string name = pidName(sender.ProcessID);
-                float floatti = getVolume(sender.ProcessID);
-                if (floatti != -1)
+                float originalVolume = getVolume(sender.ProcessID);
+                if (originalVolume != -1)
                 {
-                    expiredWhenDucked.Add(new KeyValuePair<string, float>(name, floatti));
+                    expiredWhenDucked.Add(new KeyValuePair<string, float>(name, originalVolume));
                 }
                 volumeRemove(sender.ProcessID);
             }
@@ -979,10 +979,10 @@ namespace CoreAudioApi
                 if (volumesContain(sender.ProcessID))
                 {
                     string name = pidName(sender.ProcessID);
-                    float floatti = getVolume(sender.ProcessID);
-                    if (floatti != -1)
+                    float originalVolume = getVolume(sender.ProcessID);
+                    if (originalVolume != -1)
                     {
-                        expiredWhenDucked.Add(new KeyValuePair<string, float>(name, floatti));
+                        expiredWhenDucked.Add(new KeyValuePair<string, float>(name, originalVolume));
                     }
                     volumeRemove(sender.ProcessID);
                 }
@@ -994,10 +994,10 @@ namespace CoreAudioApi
                 if (volumesContain(sender.ProcessID))
                 {
                     string name = pidName(sender.ProcessID);
-                    float floatti = getVolume(sender.ProcessID);
-                    if (floatti != -1)
+                    float originalVolume = getVolume(sender.ProcessID);
+                    if (originalVolume != -1)
                     {
-                        expiredWhenDucked.Add(new KeyValuePair<string, float>(name, floatti));
+                        expiredWhenDucked.Add(new KeyValuePair<string, float>(name, originalVolume));
                     }
                     volumeRemove(sender.ProcessID);
                 }
@@ -1200,20 +1200,20 @@ namespace CoreAudioApi
             {
                 try
                 {
-                    arvo2 = (int)(microphone.AudioMeterInformation.MasterPeakValue * 100);
+                    inputPeakValue = (int)(microphone.AudioMeterInformation.MasterPeakValue * 100);
                     // This is a fourth-root curve that lifts quiet microphone levels. A peak of 1%
                     // gives about 44.7 - 40 = 4, and a peak of 100% gives about 141 - 40 = 101,
                     // which the clamp below turns into 100. Silence gives -40, which clamps to 0.
-                    arvo2 = (int)Math.Pow(arvo2 * 4000000, (0.25)) - 40;
-                    if (arvo2 > 100)
+                    inputPeakValue = (int)Math.Pow(inputPeakValue * 4000000, (0.25)) - 40;
+                    if (inputPeakValue > 100)
                     {
-                        arvo2 = 100;
+                        inputPeakValue = 100;
                     }
-                    if (arvo2 < 0)
+                    if (inputPeakValue < 0)
                     {
-                        arvo2 = 0;
+                        inputPeakValue = 0;
                     }
-                    triggerPeak1.Value = (int)((arvo2 * 10 * trigPeakTuning + triggerPeak1.Value * (2 - trigPeakTuning)) / 2);
+                    triggerPeak1.Value = (int)((inputPeakValue * 10 * trigPeakTuning + triggerPeak1.Value * (2 - trigPeakTuning)) / 2);
                 }
                 catch
                 {
@@ -1230,16 +1230,16 @@ namespace CoreAudioApi
                 {
                     // SelectedIndex - 1 maps the combo entry to its session in controlList. An
                     // index that is out of range falls into the catch and zeroes the bar.
-                    arvo1 = (int)(controlList[outputTrigger1.SelectedIndex - 1].AudioMeterInformation.MasterPeakValue * 100);
-                    if (arvo1 > 100)
+                    trigger1PeakValue = (int)(controlList[outputTrigger1.SelectedIndex - 1].AudioMeterInformation.MasterPeakValue * 100);
+                    if (trigger1PeakValue > 100)
                     {
-                        arvo1 = 100;
+                        trigger1PeakValue = 100;
                     }
-                    if (arvo1 < 0)
+                    if (trigger1PeakValue < 0)
                     {
-                        arvo1 = 0;
+                        trigger1PeakValue = 0;
                     }
-                    triggerPeak2.Value = (int)((arvo1 * 10 * trigPeakTuning + triggerPeak2.Value * (2 - trigPeakTuning)) / 2);
+                    triggerPeak2.Value = (int)((trigger1PeakValue * 10 * trigPeakTuning + triggerPeak2.Value * (2 - trigPeakTuning)) / 2);
                 }
                 catch
                 {
@@ -1254,16 +1254,16 @@ namespace CoreAudioApi
             {
                 try
                 {
-                    arvo3 = (int)(controlList[outputTrigger2.SelectedIndex - 1].AudioMeterInformation.MasterPeakValue * 100);
-                    if (arvo3 > 100)
+                    trigger2PeakValue = (int)(controlList[outputTrigger2.SelectedIndex - 1].AudioMeterInformation.MasterPeakValue * 100);
+                    if (trigger2PeakValue > 100)
                     {
-                        arvo3 = 100;
+                        trigger2PeakValue = 100;
                     }
-                    if (arvo3 < 0)
+                    if (trigger2PeakValue < 0)
                     {
-                        arvo3 = 0;
+                        trigger2PeakValue = 0;
                     }
-                    triggerPeak3.Value = (int)((arvo3 * 10 * trigPeakTuning + triggerPeak3.Value * (2 - trigPeakTuning)) / 2);
+                    triggerPeak3.Value = (int)((trigger2PeakValue * 10 * trigPeakTuning + triggerPeak3.Value * (2 - trigPeakTuning)) / 2);
                 }
                 catch
                 {
@@ -1278,16 +1278,16 @@ namespace CoreAudioApi
             {
                 try
                 {
-                    arvo4 = (int)(controlList[outputTrigger3.SelectedIndex - 1].AudioMeterInformation.MasterPeakValue * 100);
-                    if (arvo4 > 100)
+                    trigger3PeakValue = (int)(controlList[outputTrigger3.SelectedIndex - 1].AudioMeterInformation.MasterPeakValue * 100);
+                    if (trigger3PeakValue > 100)
                     {
-                        arvo4 = 100;
+                        trigger3PeakValue = 100;
                     }
-                    if (arvo4 < 0)
+                    if (trigger3PeakValue < 0)
                     {
-                        arvo4 = 0;
+                        trigger3PeakValue = 0;
                     }
-                    triggerPeak4.Value = (int)((arvo4 * 10 * trigPeakTuning + triggerPeak4.Value * (2 - trigPeakTuning)) / 2);
+                    triggerPeak4.Value = (int)((trigger3PeakValue * 10 * trigPeakTuning + triggerPeak4.Value * (2 - trigPeakTuning)) / 2);
                 }
                 catch
                 {
@@ -1307,29 +1307,29 @@ namespace CoreAudioApi
             // 0.0052 per tick. The last step snaps to the original value and drops the entry from
             // volumes.
             double reduceVolume = 1 - (double)duckedVolume.Value / 100;
-            double iLuku = 65 * (double)fadeInTime.Value;
-            List<uint> asctPids = new List<uint>();
+            double fadeSteps = 65 * (double)fadeInTime.Value;
+            List<uint> sessionPids = new List<uint>();
             for (int b = 0; b < controlList.Count; b++)
             {
-                asctPids.Add(controlList[b].ProcessID);
+                sessionPids.Add(controlList[b].ProcessID);
             }
             for (int i = 0; i < volumes.Count; i++)
             {
                 // Entries in volumes are matched to live sessions by process id. The ProcessID
                 // check below guards the write against a mismatch.
-                AudioSessionControl temp = controlList[asctPids.IndexOf(volumes[i].Key)];
-                if (temp != null)
+                AudioSessionControl session = controlList[sessionPids.IndexOf(volumes[i].Key)];
+                if (session != null)
                 {
                     try
                     {
-                        volumeIncrement = (float)(volumes[i].Value * reduceVolume / iLuku);
-                        if (temp.SimpleAudioVolume.MasterVolume < volumes[i].Value - volumeIncrement && temp.ProcessID == volumes[i].Key)
+                        volumeIncrement = (float)(volumes[i].Value * reduceVolume / fadeSteps);
+                        if (session.SimpleAudioVolume.MasterVolume < volumes[i].Value - volumeIncrement && session.ProcessID == volumes[i].Key)
                         {
-                            temp.SimpleAudioVolume.MasterVolume += volumeIncrement;
+                            session.SimpleAudioVolume.MasterVolume += volumeIncrement;
                         }
                         else
                         {
-                            temp.SimpleAudioVolume.MasterVolume = volumes[i].Value;
+                            session.SimpleAudioVolume.MasterVolume = volumes[i].Value;
                             volumes.RemoveAt(i);
                             volumes.TrimExcess();
                             // Step back after RemoveAt so that the entry shifted into slot i is
