@@ -392,18 +392,18 @@ namespace CoreAudioApi
                 triggerPeak4.Value = 0;
                 createDevice("playback");
             }
-            if (!device2IsActive())
+            if (!microphoneIsActive())
             {
                 createDevice("microphone");
             }
             // "Microphone" is always item 1 of the input list. saveSettings and peakTimer test
             // SelectedIndex == 1.
-            if (device2IsActive() && inputTrigger.Items.Count < 2)
+            if (microphoneIsActive() && inputTrigger.Items.Count < 2)
             {
                 inputTrigger.Items.Add("Microphone");
                 inputTrigger.Enabled = true;
             }
-            if (!device2IsActive() && inputTrigger.Items.Count > 1)
+            if (!microphoneIsActive() && inputTrigger.Items.Count > 1)
             {
                 inputTrigger.Items.RemoveAt(1);
                 inputTrigger.SelectedIndex = 0;
@@ -423,7 +423,7 @@ namespace CoreAudioApi
             }
         }
  
-        public bool device2IsActive()
+        public bool microphoneIsActive()
         {
             try
             {
@@ -732,7 +732,7 @@ namespace CoreAudioApi
             }
         }
  
-        public bool comboListContainsAllSessions()
+        public bool comboListDiffersFromSessions()
         {
             string comboNames = "";
             string sessionsNames = "";
@@ -773,7 +773,7 @@ namespace CoreAudioApi
             inputTrigger.Items.Add("None");
             outputTrigger2.Items.Add("None");
             outputTrigger3.Items.Add("None");
-            if (device2IsActive())
+            if (microphoneIsActive())
             {
                 inputTrigger.Items.Add("Microphone");
             }
@@ -1049,7 +1049,7 @@ namespace CoreAudioApi
             paivitys = true;
             if (deviceIsActive())
             {
-                if (comboListContainsAllSessions())
+                if (comboListDiffersFromSessions())
                 {
                     set.addToRefreshCount();
                     triggerList_Refresh();
