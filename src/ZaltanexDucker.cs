@@ -705,8 +705,9 @@ namespace CoreAudioApi
                 outputTrigger3.SelectedIndex = 0;
             }
  
-            // Each saved threshold is applied only once, while its Pending flag is true. The slider values
-            // are restored only after the saved trigger is found and selected again in the list.
+            // Each saved threshold is applied only once, while its Pending flag is true. The slider
+            // values are restored only after the saved trigger is found and selected again in the
+            // list.
             if (inputTrigC == inputTrigger.SelectedItem.ToString() && inputTrigger.SelectedIndex != 0 && CoreAudioApi.Properties.Settings.Default.inputThreshold > 0 && inputThresholdPending)
             {
                 inputThreshold.Value = CoreAudioApi.Properties.Settings.Default.inputThreshold;
